@@ -15,6 +15,7 @@ public class TestContainer
 /// <summary>
 /// One JSON question with its answer strings.
 /// </summary>
+[Serializable]
 public class TestItem
 {
 	public int testID;

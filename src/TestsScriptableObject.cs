@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEditor;
 
 
 [CreateAssetMenu(fileName ="Data", menuName = "ScriptableObjects/SpawnManagerScriptableObject", order = 1)]
@@ -36,6 +35,23 @@ public class TestsScriptableObject : ScriptableObject
         }
 
         return visTest.testsDefinitions.Length;
+    }
+
+    /// <summary>
+    /// Fills tests from JSON text in the TestContainer shape: each testName becomes an ID and its
+    /// testsItems the questions.
+    /// </summary>
+    public void LoadFromJson(string json) {
+        TestContainer container = JsonUtility.FromJson<TestContainer>(json);
+        tests = new List<VisualTest>();
+        foreach (TestDefinition definition in container._array) {
+            VisualTestDefinition[] questions = new VisualTestDefinition[definition.testsItems.Length];
+            for (int i = 0; i < questions.Length; i++) {
+                TestItem item = definition.testsItems[i];
+                questions[i] = new VisualTestDefinition { testID = item.testID, question = item.question, answers = item.answers };
+            }
+            tests.Add(new VisualTest { ID = definition.testName, testsDefinitions = questions });
+        }
     }
 }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEditor;
 
 // Quick class to load image test files
 [CreateAssetMenu(fileName = "Sprites Helper", menuName = "ScriptableObjects/SpritesLoadHelper", order = 3)]

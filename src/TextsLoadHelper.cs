@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 
 using UnityEngine;
-using UnityEditor;
 
 // Quick class to load text files
 [CreateAssetMenu(fileName = "Texts", menuName = "ScriptableObjects/TextsScriptableObject", order = 2)]

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Inspector marker for serialized fields that are shown but not edited.
+/// </summary>
+public class ReadOnlyAttribute : PropertyAttribute
+{
+}
