@@ -87,6 +87,8 @@ public class Cls2_MainController : MonoBehaviour
             InterfaceDataHelper.type = type;
             InterfaceDataHelper.isNewBook = isNewBook;
             InterfaceDataHelper.capIndex = capIndex;
+            // The chapter is also the set that the reading text and the set label show.
+            InterfaceDataHelper.setIndex = capIndex;
             InterfaceDataHelper.questionIndex = questionIndex;
             // Test ID define
             int testNumber = TestTypeUtility.GetTestNumber(
