@@ -14,6 +14,7 @@ public class ContentClickableSetButton : MonoBehaviour
     public string testID;
 
     public int setIndex;
+    public bool isNewBook;
 
     public Button targetButton;
 
@@ -51,6 +52,7 @@ public class ContentClickableSetButton : MonoBehaviour
         InterfaceDataHelper.type = testType;
         InterfaceDataHelper.testID = testID;
         InterfaceDataHelper.setIndex = setIndex;
+        InterfaceDataHelper.isNewBook = isNewBook;
 
         Debug.Log(string.Format("LOADING: {0} {1}", InterfaceDataHelper.testID, InterfaceDataHelper.type));
         Navigator.getInstance().LoadLevel("clasa2_tests");
