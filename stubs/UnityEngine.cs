@@ -146,6 +146,12 @@ namespace UnityEngine
                 return;
             bool wasActive = activeInHierarchy;
             _active = value;
+            ActiveChanged(wasActive);
+        }
+
+        /// <summary>Wakes or puts to sleep the hierarchy when its active state in the hierarchy changed.</summary>
+        internal void ActiveChanged(bool wasActive)
+        {
             if (!wasActive && activeInHierarchy)
                 Activate();
             else if (wasActive && !activeInHierarchy)
@@ -251,10 +257,7 @@ namespace UnityEngine
                 parentField?.children.Remove(this);
                 parentField = value;
                 value?.children.Add(this);
-                if (!wasActive && gameObject.activeInHierarchy)
-                    gameObject.Activate();
-                else if (wasActive && !gameObject.activeInHierarchy)
-                    gameObject.Deactivate();
+                gameObject.ActiveChanged(wasActive);
             }
         }
 
