@@ -61,13 +61,17 @@ public static class Program
         EngineHost.Run(0.05f, 5);
     }
 
+    /// <summary>The first shown object of that name, or null.</summary>
+    public static GameObject Find(string name) =>
+        UnityEngine.Object.FindObjectsOfType<Transform>(false).Select(t => t.gameObject).FirstOrDefault(go => go.name == name);
+
     /// <summary>
     /// A click on a Button presses it; otherwise the pointer moves onto the object, and a click
     /// releases the mouse button there.
     /// </summary>
     static void Point(bool click, string name)
     {
-        GameObject target = UnityEngine.Object.FindObjectsOfType<Transform>(false).Select(t => t.gameObject).FirstOrDefault(go => go.name == name);
+        GameObject target = Find(name);
         if (target == null)
         {
             Console.WriteLine("Nothing named " + name + " is shown.");

@@ -39,8 +39,7 @@ public class JobTests : IDisposable
             Program.Execute(command);
     }
 
-    static GameObject Shown(string name) =>
-        UnityEngine.Object.FindObjectsOfType<Transform>(false).Select(t => t.gameObject).FirstOrDefault(go => go.name == name);
+    static GameObject Shown(string name) => Program.Find(name);
 
     static string TextOf(string name) => Shown(name)?.GetComponent<TMP_Text>().text;
 
@@ -57,12 +56,8 @@ public class JobTests : IDisposable
         Assert.True(condition());
     }
 
-    static TestsScriptableObject Load(string year)
-    {
-        var data = ScriptableObject.CreateInstance<TestsScriptableObject>();
-        data.LoadFromJson(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "tests_" + year + ".json")));
-        return data;
-    }
+    static readonly TestsScriptableObject tests2025 = Scenes.LoadTests("tests_2025.json");
+    static readonly TestsScriptableObject tests2026 = Scenes.LoadTests("tests_2026.json");
 
     static void StartQuiz(string book, string discipline) => Run("click " + book, "wait 0.5", "hover Set_1", "click " + discipline);
 
@@ -71,7 +66,7 @@ public class JobTests : IDisposable
     {
         WaitFor(() => Shown("TextAnswers") != null);
         string question = TextOf("QuestionText");
-        string correct = Load(InterfaceDataHelper.isNewBook ? "2026" : "2025").tests
+        string correct = (InterfaceDataHelper.isNewBook ? tests2026 : tests2025).tests
             .SelectMany(test => test.testsDefinitions).First(q => q.question == question).answers[0];
         Run("click " + new[] { "Answer1", "Answer2", "Answer3" }.First(button => (TextOf(button) == correct) == right));
     }
@@ -272,7 +267,7 @@ public class JobTests : IDisposable
     [Fact]
     public void QuizContentLoadsFromTheShippedJson()
     {
-        TestsScriptableObject data = Load("2026");
+        TestsScriptableObject data = Scenes.LoadTests("tests_2026.json");
         Assert.Equal(3, data.CurrentCapTestsCount("Cap1Test3"));
         Assert.Equal(new[] { "Bunicul", "Ionuț", "Vecina" }, data.GetTest("Cap1Test1", 0).answers);
         Assert.Null(data.GetTest("Cap1Test1", 3));
