@@ -189,7 +189,10 @@ public class Cls2_MainController : MonoBehaviour
                 screen.Hide();
             }
 
-            textReadButton.gameObject.SetActive(false);
+            if (textReadButton != null)
+            {
+                textReadButton.gameObject.SetActive(false);
+            }
 
             bool canLoad = false;
             // Polls once per frame until every screen reports hidden, so the level load never cuts

@@ -235,6 +235,18 @@ public class JobTests : IDisposable
         Run("click exit", "click confirm");
         Assert.Equal(Scenes.Menu, Scene);
         Assert.DoesNotContain("Error", log.ToString());
+
+        // A quiz scene without a reading button exits without an error too.
+        EngineHost.RegisterScene(Scenes.Quiz, () =>
+        {
+            Scenes.BuildQuiz();
+            UnityEngine.Object.FindObjectsOfType<Cls2_MainController>(true)[0].textReadButton = null;
+        });
+        Run("hover Set_1", "click mate");
+        Assert.Equal(Scenes.Quiz, Scene);
+        Run("click exit", "click confirm");
+        Assert.Equal(Scenes.Menu, Scene);
+        Assert.DoesNotContain("Error", log.ToString());
     }
 
     [Fact]
