@@ -98,7 +98,7 @@ public class UITestScreen : UIAbstractScreen
         else
             _answersContainer = answerContainers[0];
 
-        // Subscribes each time it renders; the handler is removed only after a correct answer.
+        // Subscribes each time it renders; the handler is removed after each answer.
         _answersContainer.OnAnswerClickDelegate += OnAnswerClick;
         // Answers appear only after the question text callback fires.
         questionContainer.SetQuestionText(_currentTest.question, () =>
@@ -171,13 +171,12 @@ public class UITestScreen : UIAbstractScreen
             return;
 
         _canClick = false;
+        _answersContainer.OnAnswerClickDelegate -= OnAnswerClick;
 
         if (correct)
         {
             Debug.Log("GOOD ANSWER!");
             ScoreKeeper.Instance.Score++;
-            
-            _answersContainer.OnAnswerClickDelegate -= OnAnswerClick;
         }
         else
         {
