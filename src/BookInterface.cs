@@ -94,6 +94,11 @@ public class BookInterface : MonoBehaviour
         }
 
         SynchronizeVisibility();
+        // The kept index still names this book, so the sync shows it again: hide it after.
+        if (!resetPlayerPrefs && root != null)
+        {
+            root.SetActive(false);
+        }
     }
 
     public void Show() {
