@@ -38,7 +38,7 @@ public class Cls2_MainController : MonoBehaviour
     private TestType currentType;
     private UITestScreen currentTestContainer;
     private readonly string testPrefix = "Cap";
-    private readonly string testSufix = "Test";
+    private readonly string testSuffix = "Test";
 
     [Header("Testing settings")]
     [SerializeField] TestType type;
@@ -49,7 +49,7 @@ public class Cls2_MainController : MonoBehaviour
     [SerializeField] bool isNewBook;
 
     // Sound
-    SoundManager _sManager;
+    SoundManager _soundManager;
     SoundClip _goodFXSoundClip;
     SoundClip _badFXSoundClip;
 
@@ -58,9 +58,9 @@ public class Cls2_MainController : MonoBehaviour
     {
         // Sound init
         SoundManager.reset();
-        _sManager = SoundManager.getInstance();
-        _goodFXSoundClip = _sManager.addSound(goodFXClip, "SFX");
-        _badFXSoundClip = _sManager.addSound(badFXClip, "SFX");
+        _soundManager = SoundManager.getInstance();
+        _goodFXSoundClip = _soundManager.addSound(goodFXClip, "SFX");
+        _badFXSoundClip = _soundManager.addSound(badFXClip, "SFX");
 
         // Adding delegates
         testCompletedScreen.OnContinueClick += Next;
@@ -95,7 +95,7 @@ public class Cls2_MainController : MonoBehaviour
                 GlobalController.Instance.IsDebug ? type : InterfaceDataHelper.type);
             // The ID is built from the chapter and the type number, so capIndex 0 with the first
             // enum value gives "Cap0Test1".
-            string testID = testPrefix + capIndex.ToString() + testSufix + testNumber.ToString();
+            string testID = testPrefix + capIndex.ToString() + testSuffix + testNumber.ToString();
             InterfaceDataHelper.testID = testID;
             Debug.Log(string.Format("LOADED: {0} \n Question: {1}", testID, (questionIndex + 1)));
         } else {
