@@ -63,7 +63,7 @@ public class BookInterface : MonoBehaviour
         }
     }
 
-    void OnContentClosed(InterfaceCanvasElement arg0) {
+    void OnContentClosed(InterfaceCanvasElement closedElement) {
         MouseEventProccessor.Instance.captureEvents = true;
         DisableUIElementsEvents(false);
     }

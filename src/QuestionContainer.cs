@@ -16,7 +16,7 @@ public class QuestionContainer : MonoBehaviour {
     /// <summary>
     /// Widths above this value, measured with the GUI style, are shown at once and not typed out.
     /// </summary>
-    const float MAX_STRING_LENGTH = 1000f;
+    const float MAX_TEXT_WIDTH = 1000f;
     
     public event UnityAction<System.Action> OnQuestionWriteComplete;
     public event UnityAction OnQuestionReadComplete;
@@ -36,7 +36,7 @@ public class QuestionContainer : MonoBehaviour {
 
         questionText.gameObject.SetActive(true);
 
-        if (skinForManagementStyle.CalcSize(new GUIContent(text)).x > MAX_STRING_LENGTH) {
+        if (skinForManagementStyle.CalcSize(new GUIContent(text)).x > MAX_TEXT_WIDTH) {
             isShortText = false;
         }
 

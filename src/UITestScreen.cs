@@ -33,7 +33,7 @@ public class UITestScreen : UIAbstractScreen
 
     private bool _canClick;
 
-    private int QuestionCount;
+    private int _questionCount;
     private int _questionIndex;
 
     private bool _isConfigured;
@@ -55,7 +55,7 @@ public class UITestScreen : UIAbstractScreen
         textsLoadHelper = textsData;
 
         // The question count is fixed at configure time from the current testID.
-        QuestionCount = tests_data.CurrentCapTestsCount(InterfaceDataHelper.testID);
+        _questionCount = tests_data.CurrentCapTestsCount(InterfaceDataHelper.testID);
         _isConfigured = true;
     }
 
@@ -110,7 +110,7 @@ public class UITestScreen : UIAbstractScreen
             if (_currentSpriteDefinition.questionSprite != null)
                 questionContainer.SetQuestionSprite(_currentSpriteDefinition.questionSprite);
 
-        questionInfoText.SetText(string.Format("întrebarea {0} din {1}", (_questionIndex + 1), QuestionCount));
+        questionInfoText.SetText(string.Format("întrebarea {0} din {1}", (_questionIndex + 1), _questionCount));
         setInfoText.SetText(string.Format("Setul {0}", InterfaceDataHelper.setIndex));
     }
 
@@ -188,7 +188,7 @@ public class UITestScreen : UIAbstractScreen
         _answersContainer.DisableEvents();
         // The second argument is true once the index reaches the question count, e.g. after the
         // 5th answer of 5.
-        OnAnswerClicked?.Invoke(correct, _questionIndex >= QuestionCount);
+        OnAnswerClicked?.Invoke(correct, _questionIndex >= _questionCount);
     }
 
     private void ResetContainers()

@@ -48,8 +48,7 @@ public class UITextReadScreen : UIAbstractScreen
             return;
         }
 
-        Sprite reloadSprite = textsLoadHelper.allTexts[textIndex].textSprite;
-        this.viewImage.sprite = reloadSprite;
+        this.viewImage.sprite = textsLoadHelper.allTexts[textIndex].textSprite;
 
         base.Show();
     }
