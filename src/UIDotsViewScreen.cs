@@ -64,10 +64,9 @@ public class UIDotsViewScreen : UIAbstractScreen
 
             for (int i = 0; i < numberDotsToSpawn; i++)
             {
-                int id = i;
                 Image newDot = Instantiate(dotPrefab, dotContainer);
                 // Each dot pops in 0.1 s after the previous one.
-                newDot.transform.DOScale(1f, 0.5f).From(0f).SetEase(Ease.OutExpo).SetDelay(id * 0.1f);
+                newDot.transform.DOScale(1f, 0.5f).From(0f).SetEase(Ease.OutExpo).SetDelay(i * 0.1f);
                 _dotsList.Add(newDot);
             }
 
