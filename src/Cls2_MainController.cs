@@ -91,8 +91,7 @@ public class Cls2_MainController : MonoBehaviour
             InterfaceDataHelper.setIndex = capIndex;
             InterfaceDataHelper.questionIndex = questionIndex;
             // Test ID define
-            int testNumber = TestTypeUtility.GetTestNumber(
-                GlobalController.Instance.IsDebug ? type : InterfaceDataHelper.type);
+            int testNumber = type.GetTestNumber();
             // The ID is built from the chapter and the type number, so capIndex 0 with the first
             // enum value gives "Cap0Test1".
             string testID = testPrefix + capIndex.ToString() + testSuffix + testNumber.ToString();
